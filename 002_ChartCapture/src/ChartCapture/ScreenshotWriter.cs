@@ -1,0 +1,643 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Drawing;
+using System.Globalization;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Text;
+using System.Windows.Forms;
+using ChartCapture;
+
+namespace ChartCapture
+{
+    internal class ScreenshotWriter
+    {
+        [DllImport("kernel32.dll")]
+        private static extern void Sleep(uint milliseconds);
+
+        /// <summary>
+        /// Picks the label's vertical position by comparing how busy the image is under the text
+        /// width near the top half versus the bottom of the target rectangle. The bottom edge is
+        /// clamped to the image height, but top, left and the text width are not checked against
+        /// the bitmap, so GetPixel throws if the scan goes past it.
+        /// </summary>
+        private unsafe static void DrawTextOnImage(Bitmap targetImage, string textToDraw, string fontName, float fontSize, bool bold, Color color, Color backgroundColor, tagRECT* targetRect)
+        {
+            System.Drawing.Graphics graphics = null;
+            System.Drawing.Font font = null;
+            SolidBrush solidBrush = null;
+            try
+            {
+                int num6;
+                graphics = System.Drawing.Graphics.FromImage(targetImage);
+                FontStyle fontStyle;
+                if (!bold)
+                {
+                    fontStyle = FontStyle.Regular;
+                }
+                else
+                {
+                    fontStyle = FontStyle.Bold;
+                }
+                font = new Font(fontName, fontSize, fontStyle);
+                solidBrush = new SolidBrush(color);
+                SizeF sizeF = graphics.MeasureString(textToDraw, font);
+                // Height is measured from the top of the rectangle down to the clamped bottom.
+                // Example: top 100, bottom 700, image height 600 gives height 500.
+                int num = Math.Min(targetRect->bottom, targetImage.Height);
+                int num2 = targetRect->top;
+                int height = num - num2;
+                int left = targetRect->left + 10;
+                int num3 = left;
+                int num5 = 0;
+                int num7 = 0;
+                // Scans rows from 16 below the top down to the middle of the rectangle less 8.
+                // With top 100 and height 500 that is rows 116 to 341.
+                for (int i = num2 + 16; i < (height - 16) / 2 + targetRect->top; i++)
+                {
+                    for (int j = left; (float)j < (float)left + sizeF.Width; j++)
+                    {
+                        // Color equality also compares the color's name and kind, so a pixel whose
+                        // ARGB matches a named backgroundColor can still count as different.
+                        if (targetImage.GetPixel(j, i) != backgroundColor)
+                        {
+                            num5++;
+                        }
+                    }
+                }
+                // Starts this scan at top + height - (height - 16) / 2 - 1. With top 100 and
+                // height 500 that is row 357, and it runs to row 599.
+                for (int k = height + (targetRect->top - (height - 16) / 2) - 1; k < targetRect->top + height; k++)
+                {
+                    for (int l = left; (float)l < (float)left + sizeF.Width; l++)
+                    {
+                        if (targetImage.GetPixel(l, k) != backgroundColor)
+                        {
+                            num7++;
+                        }
+                    }
+                }
+                // Places the text where fewer pixels differ from the background. Ties go to the
+                // top position.
+                if (num5 > num7)
+                {
+                    // This value takes no account of the rectangle's top, so it is only at the
+                    // bottom of the rectangle when top is 0.
+                    num6 = (int)((float)height - sizeF.Height);
+                }
+                else
+                {
+                    num6 = targetRect->top + 15;
+                }
+                graphics.DrawString(textToDraw, font, solidBrush, num3, num6);
+            }
+            finally
+            {
+                if (solidBrush != null)
+                {
+                    solidBrush.Dispose();
+                }
+                if (font != null)
+                {
+                    font.Dispose();
+                }
+                if (graphics != null)
+                {
+                    graphics.Dispose();
+                }
+            }
+        }
+        /// <summary>
+        /// Returns false, and writes nothing, when the list is empty or the stacked size comes out
+        /// zero. The canvas is as wide as the widest image and as tall as all heights added
+        /// together.
+        /// </summary>
+        private static bool CombineImagesVertically(List<Image> images, string captureFileDirectory, string captureFilePathBase, string cursorPositionText, string capturedText, bool showMessage, bool copySeparately, bool writeTexts)
+        {
+            int num = 0;
+            int num2 = 0;
+            int num3 = 0;
+            if (0 < images.Count)
+            {
+                do
+                {
+                    if (num < images[num3].Width)
+                    {
+                        num = images[num3].Width;
+                    }
+                    num2 = images[num3].Height + num2;
+                    num3++;
+                }
+                while (num3 < images.Count);
+                if (num != 0 && num2 != 0)
+                {
+                    // Narrower images leave the area to their right as transparent pixels in the
+                    // new bitmap.
+                    Image image = new Bitmap(num, num2);
+                    Graphics graphics = System.Drawing.Graphics.FromImage(image);
+                    int num4 = 0;
+                    int num5 = 0;
+                    if (0 < images.Count)
+                    {
+                        int num6;
+                        do
+                        {
+                            Rectangle rectangle = new Rectangle(0, 0, images[num5].Width, images[num5].Height);
+                            Rectangle rectangle2 = new Rectangle(0, num4, images[num5].Width, images[num5].Height);
+                            graphics.DrawImage(images[num5], rectangle2, rectangle, GraphicsUnit.Pixel);
+                            num6 = images[num5].Height + num4;
+                            num4 = num6;
+                            num6 = num5 + 1;
+                            num5 = num6;
+                        }
+                        while (num6 < images.Count);
+                    }
+                    
+                    // A null path base means the image goes to the clipboard. Otherwise the
+                    // directory is created first, so Save does not fail on a missing folder.
+                    if (captureFilePathBase != null)
+                    {
+                        Directory.CreateDirectory(captureFileDirectory);
+                        image.Save(captureFilePathBase + ".png");
+                        if (writeTexts)
+                        {
+                            // Overwrites any existing .txt file that has the same base name.
+                            File.WriteAllText(captureFilePathBase + ".txt", ScreenshotWriter.BuildClipboardText(cursorPositionText, capturedText));
+                        }
+                    }
+                    else
+                    {
+                        ScreenshotWriter.CopyToClipboard(image, cursorPositionText, capturedText, copySeparately, writeTexts);
+                        if (showMessage)
+                        {
+                            ScreenshotWriter.ShowCopiedMessage();
+                        }
+                    }
+                    return true;
+                }
+            }
+            
+            return false;
+        }
+        /// <summary>
+        /// Lays images out in rows of 1, 2 or 3 columns, depending on count: 1 image gives 1
+        /// column, 2 to 4 give 2, and 5 or more give 3. The canvas width is the widest row and the
+        /// height is the sum of each row's tallest image. Example: four 100x50 images form 2 rows,
+        /// giving 200x100.
+        /// </summary>
+        private static bool CombineImagesInGrid(List<Image> images, string captureFileDirectory, string captureFilePathBase, string cursorPositionText, string capturedText, bool showMessage, bool copySeparately, bool writeTexts)
+        {
+            // Both the measuring loop and the drawing loop use this column count, so they must
+            // agree on where rows break.
+            int num = ((images.Count <= 1) ? 1 : ((images.Count > 4) ? 3 : 2));
+            int num2 = 0;
+            int num3 = 0;
+            int num4 = 0;
+            int num5 = 0;
+            int num6 = 0;
+            int num13;
+            int num19;
+            if (0 < images.Count)
+            {
+                int num7;
+                do
+                {
+                    num4 = images[num6].Width + num4;
+                    if (num5 < images[num6].Height)
+                    {
+                        num5 = images[num6].Height;
+                    }
+                    // Closes a full row. Its width counts toward the canvas width and its tallest
+                    // height is added to the total.
+                    if ((num6 + 1) % num == 0)
+                    {
+                        int num8;
+                        if (num4 <= num2)
+                        {
+                            num8 = num2;
+                        }
+                        else
+                        {
+                            num8 = num4;
+                        }
+                        num2 = num8;
+                        num3 = num5 + num3;
+                        num4 = 0;
+                        num5 = 0;
+                    }
+                    num6++;
+                }
+                while (num6 < images.Count);
+                // Adds a last row that did not fill every column. It is skipped when the row's
+                // width or height is zero.
+                if (num4 != 0 && num5 != 0)
+                {
+                    int num9;
+                    if (num4 <= num2)
+                    {
+                        num9 = num2;
+                    }
+                    else
+                    {
+                        num9 = num4;
+                    }
+                    num2 = num9;
+                    num3 = num5 + num3;
+                }
+                if (num2 != 0 && num3 != 0)
+                {
+                    Image image = new Bitmap(num2, num3);
+                    Graphics graphics = System.Drawing.Graphics.FromImage(image);
+                    int num10 = 0;
+                    int num11 = 0;
+                    num19 = 0;
+                    num13 = 0;
+                    if (0 < images.Count)
+                    {
+                        do
+                        {
+                            Rectangle rectangle = new Rectangle(0, 0, images[num13].Width, images[num13].Height);
+                            Rectangle rectangle2 = new Rectangle(num10, num19, images[num13].Width, images[num13].Height);
+                            graphics.DrawImage(images[num13], rectangle2, rectangle, GraphicsUnit.Pixel);
+                            if (num11 < images[num13].Height)
+                            {
+                                num11 = images[num13].Height;
+                            }
+                            num10 = images[num13].Width + num10;
+                            if ((num13 + 1) % num == 0)
+                            {
+                                num10 = 0;
+                                num19 = num11 + num19;
+                                num11 = 0;
+                            }
+                            num7 = num13 + 1;
+                            num13 = num7;
+                        }
+                        while (num7 < images.Count);
+                    }
+                    if (captureFilePathBase != null)
+                    {
+                        Directory.CreateDirectory(captureFileDirectory);
+                        image.Save(captureFilePathBase + ".png");
+                        if (writeTexts)
+                        {
+                            File.WriteAllText(captureFilePathBase + ".txt", ScreenshotWriter.BuildClipboardText(cursorPositionText, capturedText));
+                        }
+                    }
+                    else
+                    {
+                        ScreenshotWriter.CopyToClipboard(image, cursorPositionText, capturedText, copySeparately, writeTexts);
+                        if (showMessage)
+                        {
+                            ScreenshotWriter.ShowCopiedMessage();
+                        }
+                    }
+                    return true;
+                }
+            }
+            
+            // This method returns true even when nothing was drawn, unlike the vertical layout.
+            return true;
+        }
+        /// <summary>
+        /// Does nothing unless openFiles is set and a path base exists. A non-negative suffix opens
+        /// "&lt;base&gt;-N.png", but the text file is always "&lt;base&gt;.txt".
+        /// </summary>
+        private static void OpenCapturedFiles(string captureFilePathBase, bool openFiles, string imageViewerPath, string textViewerPath, int imageSuffixNumber)
+        {
+            if (openFiles && !(captureFilePathBase == null))
+            {
+                Process process = null;
+                Process process2 = null;
+                try
+                {
+                    try
+                    {
+                        string text;
+                        if (imageSuffixNumber < 0)
+                        {
+                            text = "";
+                        }
+                        else
+                        {
+                            int i = imageSuffixNumber;
+                            text ="-" + i.ToString(CultureInfo.InvariantCulture);
+                        }
+                        string text2 = captureFilePathBase + text + ".png";
+                        // With no viewer set, the path is opened through its shell file
+                        // association.
+                        if (string.IsNullOrEmpty(imageViewerPath))
+                        {
+                            process = Process.Start(text2);
+                        }
+                        else
+                        {
+                            // Wraps the path in quotes so that spaces in it stay one argument.
+                            string arg = "\"";
+                            process = Process.Start(imageViewerPath, arg + text2 + arg);
+                        }
+                        string text3 = captureFilePathBase + ".txt";
+                        if (File.Exists(text3))
+                        {
+                            if (string.IsNullOrEmpty(textViewerPath))
+                            {
+                                process2 = Process.Start(text3);
+                            }
+                            else
+                            {
+                                string arg = "\"";
+                                process2 = Process.Start(textViewerPath, arg + text3 + arg);
+                            }
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        string caption = "RF1";
+                        string japaneseMessage = "画像ファイル、またはテキストファイルを開けませんでした。";
+                        MessageBox.Show("Failed to open the image or text file with the application." + Environment.NewLine + japaneseMessage + Environment.NewLine + ex.Message, caption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    }
+                }
+                finally
+                {
+                    if (process != null)
+                    {
+                        process.Dispose();
+                    }
+                    if (process2 != null)
+                    {
+                        process2.Dispose();
+                    }
+                }
+            }
+        }
+        /// <summary>
+        /// Returns the single date directly when the range covers one day. Otherwise it asks the
+        /// user to pick one of the listed days, with the default preselected, or the last day if
+        /// the default is not in the list. A start later than the end sets cancelled and then
+        /// throws.
+        /// </summary>
+        private static string SelectDate(DateTime rangeStart, DateTime rangeEnd, DateTime defaultSelection, string dateFormat, out bool cancelled)
+        {
+            cancelled = false;
+            DateTime dateTime = rangeEnd.Date;
+            if (rangeStart.Date > dateTime)
+            {
+                cancelled = true;
+                throw new ArgumentException();
+            }
+            DateTime date = rangeEnd.Date;
+            if (rangeStart.Date == date)
+            {
+                return rangeStart.ToString(dateFormat);
+            }
+            List<string> list = new List<string>();
+            DateTime dateTime2;
+            for (DateTime date2 = rangeStart.Date; date2 <= rangeEnd.Date; date2 = dateTime2)
+            {
+                list.Add(date2.ToString(dateFormat));
+                dateTime2 = date2.AddDays(1.0);
+            }
+            MyDatePicker myDatePicker = null;
+            try
+            {
+                // The default is matched by its formatted string, so it must use the same
+                // dateFormat as the list entries.
+                int num = list.LastIndexOf(defaultSelection.ToString(dateFormat));
+                if (num == -1)
+                {
+                    num = list.Count - 1;
+                }
+                myDatePicker = new MyDatePicker(list.ToArray(), num);
+                if (myDatePicker.ShowDialog() != DialogResult.OK)
+                {
+                    cancelled = true;
+                    return string.Empty;
+                }
+                // Waits one second after the dialog closes, before returning to the caller.
+                Sleep(1000u);
+                return myDatePicker.SelectedItemText;
+            }
+            finally
+            {
+                if (myDatePicker != null)
+                {
+                    myDatePicker.Dispose();
+                }
+            }
+        }
+        /// <summary>
+        /// Sorts the caller's array in place, using TradeRecord's own ordering. LineFormat receives
+        /// 8 arguments: {0} side, {1} entry stamp, {2} entry price, {3} exit stamp, {4} exit price,
+        /// {5} pips, {6} entry date, {7} additionalText.
+        /// </summary>
+        private static string FormatTrades(TradeFormatter globalSettings, string additionalText, TradeRecord[] trades)
+        {
+            string result;
+            if (trades.Length == 0)
+            {
+                result = string.Empty;
+            }
+            else
+            {
+                Array.Sort<TradeRecord>(trades);
+                StringBuilder stringBuilder = new StringBuilder();
+                stringBuilder.AppendLine("#### TRADES");
+                for (int i = 0; i < trades.Length; i++)
+                {
+                    TradeRecord trade = trades[i];
+                    stringBuilder.AppendLine(string.Format(globalSettings.LineFormat, new object[]
+                    {
+                        trade.IsLong ? globalSettings.LongLabel : globalSettings.ShortLabel,
+                        trade.EntryTime.ToString(globalSettings.DateFormatPattern) + trade.EntryTime.ToString("-HH:mm:ss"),
+                        trade.EntryPrice.ToString(globalSettings.PriceFormat),
+                        trade.ExitTime.ToString(globalSettings.DateFormatPattern) + trade.ExitTime.ToString("-HH:mm:ss"),
+                        trade.ExitPrice.ToString(globalSettings.PriceFormat),
+                        trade.ProfitInPips + " pips",
+                        trade.EntryTime.ToString(globalSettings.DateFormatPattern),
+                        additionalText
+                    }));
+                }
+                result = stringBuilder.ToString();
+            }
+            return result;
+        }
+        /// <summary>
+        /// Keeps only texts strictly longer than the threshold. Multi-line texts are framed between
+        /// separator lines, and single-line texts go on one tab-separated line. Even when every
+        /// text is filtered out, the header is still returned.
+        /// </summary>
+        private static string FormatTexts(TradeFormatter globalSettings, TimedText[] texts, int captureTextsOnlyLongerThan)
+        {
+            string result;
+            if (texts.Length == 0)
+            {
+                result = string.Empty;
+            }
+            else
+            {
+                StringBuilder stringBuilder = new StringBuilder();
+                stringBuilder.AppendLine("# TEXTS");
+                char[] anyOf = "\r\n".ToCharArray();
+                for (int i = 0; i < texts.Length; i++)
+                {
+                    TimedText timedText = texts[i];
+                    if (timedText.Content.Length > captureTextsOnlyLongerThan)
+                    {
+                        if (timedText.Content.IndexOfAny(anyOf) >= 0)
+                        {
+                            stringBuilder.AppendLine("========================================================");
+                            stringBuilder.AppendLine(timedText.Time.ToString(globalSettings.DateFormatPattern) + timedText.Time.ToString("-HH:mm:ss"));
+                            stringBuilder.AppendLine(timedText.Content);
+                            stringBuilder.AppendLine("========================================================");
+                        }
+                        else
+                        {
+                            stringBuilder.AppendLine(timedText.Time.ToString(globalSettings.DateFormatPattern) + timedText.Time.ToString("-HH:mm:ss") + "\t" + timedText.Content);
+                        }
+                    }
+                }
+                result = stringBuilder.ToString();
+            }
+            return result;
+        }
+        /// <summary>
+        /// Tries up to 10 times, because the clipboard can be held by another process. Only the
+        /// combined mode retries, with a 100 ms pause. Separate mode, and the tenth failure,
+        /// rethrow.
+        /// </summary>
+        private static void CopyToClipboard(Image image, string cursorPositionText, string text, bool copySeparately, bool writeTexts)
+        {
+            for (int i = 0; i < 10; i++)
+            {
+                try
+                {
+                    System.Windows.Forms.Application.DoEvents();
+                    System.Windows.Forms.Clipboard.Clear();
+                    if (copySeparately)
+                    {
+                        // Sends the cursor text as its own clipboard entry before the image,
+                        // keeping only the part before the first '-'. The 250 ms pause separates
+                        // the two entries.
+                        if (writeTexts && !string.IsNullOrEmpty(cursorPositionText))
+                        {
+                            DataObject dataObject = new DataObject();
+                            dataObject.SetText(cursorPositionText.Split(new char[]
+                            {
+                                '-'
+                            })[0]);
+                            System.Windows.Forms.Clipboard.SetDataObject(dataObject, true, 10, 100);
+                            Sleep(250u);
+                        }
+                        DataObject dataObject2 = new DataObject();
+                        dataObject2.SetImage(image);
+                        System.Windows.Forms.Clipboard.SetDataObject(dataObject2, true, 10, 100);
+                    }
+                    else
+                    {
+                        DataObject dataObject3 = new DataObject();
+                        dataObject3.SetImage(image);
+                        if (writeTexts)
+                        {
+                            string text2;
+                            if (string.IsNullOrEmpty(cursorPositionText))
+                            {
+                                text2 = string.Empty;
+                            }
+                            else
+                            {
+                                text2 = "CURSOR = " + cursorPositionText + Environment.NewLine + Environment.NewLine;
+                            }
+                            dataObject3.SetText(text2 + text);
+                        }
+                        // Retries are 0 here because the outer loop already does the retrying.
+                        System.Windows.Forms.Clipboard.SetDataObject(dataObject3, true, 0, 0);
+                    }
+                    break;
+                }
+                catch (Exception)
+                {
+                    if (!copySeparately && i != 9)
+                    {
+                        Sleep(100u);
+                    }
+                    else
+                    {
+                        throw;
+                    }
+                }
+            }
+        }
+        public static void ShowCopiedMessage()
+        {
+            string japaneseMessage = "画像、テキスト、トレードがクリップボードにコピーされました。";
+            MessageBox.Show("Image, texts and trades have been copied to the clipboard." + Environment.NewLine + Environment.NewLine + japaneseMessage);
+        }
+        public static string BuildClipboardText(string cursorPositionText, string otherText)
+        {
+            if (!string.IsNullOrEmpty(cursorPositionText))
+            {
+                return cursorPositionText + Environment.NewLine + Environment.NewLine + otherText;
+            }
+            return otherText;
+        }
+        public static void ShowCountdown(uint wait)
+        {
+            Form form = null;
+            try
+            {
+                form = new TimeoutForm((int)wait);
+                form.ShowDialog();
+            }
+            finally
+            {
+                if (form != null)
+                {
+                    form.Dispose();
+                }
+            }
+        }
+        public static string FormatTimestamp(string dateFormat, DateTime t)
+        {
+            return t.ToString(dateFormat) + t.ToString("-HH:mm:ss");
+        }
+        /// <summary>
+        /// Only the first occurrence of each placeholder is replaced, ignoring case. A leading
+        /// "{Desktop}" becomes the desktop folder, and Substring(9) is the length of that token.
+        /// </summary>
+        public static string ReplacePlaceholders(string source, string symbolName, string timeframeName)
+        {
+            string result;
+            if (source == null)
+            {
+                result = null;
+            }
+            else
+            {
+                if (source.Equals("{Desktop}", StringComparison.OrdinalIgnoreCase) || source.StartsWith("{Desktop}\\", StringComparison.OrdinalIgnoreCase))
+                {
+                    source = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory) + source.Substring(9);
+                }
+                Tuple<string, string>[] array = new Tuple<string, string>[]
+                {
+                    Tuple.Create<string, string>("{Symbol}", symbolName),
+                    Tuple.Create<string, string>("{Timeframe}", timeframeName)
+                };
+                for (int i = 0; i < array.Length; i++)
+                {
+                    int num = source.IndexOf(array[i].Item1, StringComparison.OrdinalIgnoreCase);
+                    if (num >= 0)
+                    {
+                        int num2 = num + array[i].Item1.Length;
+                        Tuple<string, string> tuple = array[i];
+                        source = source.Substring(0, num) + tuple.Item2 + source.Substring(num2);
+                    }
+                }
+                result = source;
+            }
+            return result;
+        }
+    }
+}

@@ -18,6 +18,140 @@ namespace ChartCapture
         [DllImport("kernel32.dll")]
         private static extern void Sleep(uint milliseconds);
 
+        [DllImport("user32.dll")]
+        private unsafe static extern int GetClientRect(HWND__* hWnd, tagRECT* lpRect);
+
+        [DllImport("user32.dll")]
+        private unsafe static extern int ClientToScreen(HWND__* hWnd, Point* lpPoint);
+
+        [DllImport("user32.dll")]
+        private unsafe static extern int RedrawWindow(HWND__* hWnd, tagRECT* lprcUpdate, IntPtr hrgnUpdate, uint flags);
+
+        // RDW_INVALIDATE | RDW_ERASE | RDW_ALLCHILDREN | RDW_UPDATENOW
+        private const uint RedrawFlags = 0x0001 | 0x0004 | 0x0080 | 0x0100;
+
+        /// <summary>
+        /// Captures the client area of every target window and saves the images, with the cursor
+        /// time, the trades and the texts, as the settings say: PNG (and TXT) files under the save
+        /// folder, or the clipboard when there is no folder. Returns false when nothing was
+        /// captured, as when the user cancels the choice of the date.
+        /// </summary>
+        public unsafe static bool Capture(ChartCaptureSettings settings, TradeFormatter formatter)
+        {
+            ChartCaptureSettings.Target[] targets = settings.Targets;
+            if (targets.Length == 0)
+            {
+                return false;
+            }
+            if (settings.WaitAfterChartSizeChanged > 0)
+            {
+                ShowCountdown(settings.WaitAfterChartSizeChanged);
+            }
+            if (settings.ForceRedrawAfterChartSizeChanged)
+            {
+                foreach (ChartCaptureSettings.Target target in targets)
+                {
+                    RedrawWindow(target.Window, null, IntPtr.Zero, RedrawFlags);
+                }
+            }
+            string cursorPositionText;
+            if (settings.CursorTime != XmlAttributeReader.UnixEpoch)
+            {
+                cursorPositionText = FormatTimestamp(formatter.DateFormatPattern, settings.CursorTime);
+            }
+            else
+            {
+                bool cancelled;
+                cursorPositionText = SelectDate(settings.ViewportStart, settings.ViewportEnd, settings.DefaultChartViewTime, formatter.DateFormatPattern, out cancelled);
+                if (cancelled)
+                {
+                    return false;
+                }
+            }
+            List<Image> images = new List<Image>();
+            try
+            {
+                List<TimedText> texts = new List<TimedText>();
+                foreach (ChartCaptureSettings.Target target in targets)
+                {
+                    tagRECT rect;
+                    Point origin = Point.Empty;
+                    GetClientRect(target.Window, &rect);
+                    ClientToScreen(target.Window, &origin);
+                    Bitmap image = new Bitmap(rect.right - rect.left, rect.bottom - rect.top);
+                    images.Add(image);
+                    using (Graphics graphics = Graphics.FromImage(image))
+                    {
+                        graphics.CopyFromScreen(origin.X, origin.Y, 0, 0, image.Size);
+                    }
+                    if (settings.PrintDescription)
+                    {
+                        tagRECT chartArea = new tagRECT { left = 0, top = 0, right = image.Width, bottom = (int)(image.Height * target.ChartAreaHeight) };
+                        DrawTextOnImage(image, target.Symbol + " " + target.TimeframeText, settings.DescriptionFontName, settings.DescriptionFontSize, false, settings.DescriptionColor, target.Background, &chartArea);
+                    }
+                    texts.AddRange(target.Annotations);
+                }
+                string capturedText = FormatTrades(formatter, targets[0].Symbol, settings.Indicators) + FormatTexts(formatter, texts.ToArray(), (int)settings.CaptureTextOnlyLongerThan);
+
+                string captureFileDirectory = ReplacePlaceholders(settings.SaveFolder, targets[0].Symbol, targets[0].TimeframeText);
+                string captureFilePathBase = null;
+                if (captureFileDirectory != null)
+                {
+                    captureFilePathBase = Path.Combine(captureFileDirectory, ReplacePlaceholders(settings.FileNameBase, targets[0].Symbol, targets[0].TimeframeText) + DateTime.Now.ToString("yyyyMMdd-HHmmss", CultureInfo.InvariantCulture));
+                }
+                bool showMessage = settings.ShowImageCopiedToClipboardMessage;
+                bool copySeparately = settings.UseClipboardHandle;
+                bool writeTexts = formatter.Option;
+                bool result;
+                switch (settings.SaveMode2)
+                {
+                    case ChartCaptureSettings.SaveMode.SingleFileVertical:
+                        result = CombineImagesVertically(images, captureFileDirectory, captureFilePathBase, cursorPositionText, capturedText, showMessage, copySeparately, writeTexts);
+                        OpenCapturedFiles(captureFilePathBase, settings.OpenImageAfterCapture, settings.ImageAppPath, settings.TextAppPath, -1);
+                        break;
+                    case ChartCaptureSettings.SaveMode.SingleFileLeftToRightTopToBottom:
+                        result = CombineImagesInGrid(images, captureFileDirectory, captureFilePathBase, cursorPositionText, capturedText, showMessage, copySeparately, writeTexts);
+                        OpenCapturedFiles(captureFilePathBase, settings.OpenImageAfterCapture, settings.ImageAppPath, settings.TextAppPath, -1);
+                        break;
+                    default:
+                        for (int i = 0; i < images.Count; i++)
+                        {
+                            if (captureFilePathBase != null)
+                            {
+                                Directory.CreateDirectory(captureFileDirectory);
+                                images[i].Save(captureFilePathBase + "-" + i.ToString(CultureInfo.InvariantCulture) + ".png");
+                            }
+                            else
+                            {
+                                CopyToClipboard(images[i], cursorPositionText, capturedText, copySeparately, writeTexts);
+                            }
+                        }
+                        if (captureFilePathBase != null)
+                        {
+                            if (writeTexts)
+                            {
+                                File.WriteAllText(captureFilePathBase + ".txt", BuildClipboardText(cursorPositionText, capturedText));
+                            }
+                        }
+                        else if (showMessage)
+                        {
+                            ShowCopiedMessage();
+                        }
+                        OpenCapturedFiles(captureFilePathBase, settings.OpenImageAfterCapture, settings.ImageAppPath, settings.TextAppPath, 0);
+                        result = true;
+                        break;
+                }
+                return result;
+            }
+            finally
+            {
+                foreach (Image image in images)
+                {
+                    image.Dispose();
+                }
+            }
+        }
+
         /// <summary>
         /// Picks the label's vertical position by comparing how busy the image is under the text
         /// width near the top half versus the bottom of the target rectangle. The bottom edge is
@@ -450,7 +584,7 @@ namespace ChartCapture
                     TradeRecord trade = trades[i];
                     stringBuilder.AppendLine(string.Format(globalSettings.LineFormat, new object[]
                     {
-                        trade.IsLong ? globalSettings.LongLabel : globalSettings.ShortLabel,
+                        trade.IsBuy ? globalSettings.LongLabel : globalSettings.ShortLabel,
                         trade.EntryTime.ToString(globalSettings.DateFormatPattern) + trade.EntryTime.ToString("-HH:mm:ss"),
                         trade.EntryPrice.ToString(globalSettings.PriceFormat),
                         trade.ExitTime.ToString(globalSettings.DateFormatPattern) + trade.ExitTime.ToString("-HH:mm:ss"),

@@ -9,6 +9,8 @@ for project in 001_Installer/Installer.csproj examples/ChartCaptureHost/ChartCap
     dotnet build "$project" -nologo -v quiet
 done
 runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
+status=0
 for tests in ChartCapture.Tests Installer.Tests; do
-    xvfb-run -a mono "$runner" "tests/$tests/bin/Debug/net48/$tests.dll" -parallel none -noshadow
+    xvfb-run -a mono "$runner" "tests/$tests/bin/Debug/net48/$tests.dll" -parallel none -noshadow || status=1
 done
+exit $status

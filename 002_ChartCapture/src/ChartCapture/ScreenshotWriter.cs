@@ -103,15 +103,14 @@ namespace ChartCapture
                 bool copySeparately = settings.UseClipboardHandle;
                 bool writeTexts = formatter.Option;
                 bool result;
+                int imageSuffixNumber = -1;
                 switch (settings.SaveMode2)
                 {
                     case ChartCaptureSettings.SaveMode.SingleFileVertical:
                         result = CombineImagesVertically(images, captureFileDirectory, captureFilePathBase, cursorPositionText, capturedText, showMessage, copySeparately, writeTexts);
-                        OpenCapturedFiles(captureFilePathBase, settings.OpenImageAfterCapture, settings.ImageAppPath, settings.TextAppPath, -1);
                         break;
                     case ChartCaptureSettings.SaveMode.SingleFileLeftToRightTopToBottom:
                         result = CombineImagesInGrid(images, captureFileDirectory, captureFilePathBase, cursorPositionText, capturedText, showMessage, copySeparately, writeTexts);
-                        OpenCapturedFiles(captureFilePathBase, settings.OpenImageAfterCapture, settings.ImageAppPath, settings.TextAppPath, -1);
                         break;
                     default:
                         for (int i = 0; i < images.Count; i++)
@@ -137,10 +136,11 @@ namespace ChartCapture
                         {
                             ShowCopiedMessage();
                         }
-                        OpenCapturedFiles(captureFilePathBase, settings.OpenImageAfterCapture, settings.ImageAppPath, settings.TextAppPath, 0);
+                        imageSuffixNumber = 0;
                         result = true;
                         break;
                 }
+                OpenCapturedFiles(captureFilePathBase, settings.OpenImageAfterCapture, settings.ImageAppPath, settings.TextAppPath, imageSuffixNumber);
                 return result;
             }
             finally

@@ -168,20 +168,26 @@ namespace ChartCapture.Tests
         public void Without_cursor_time_the_user_picks_the_date_and_cancelling_captures_nothing()
         {
             PP.ConfigureTradeText((int)DateFormat.YearMonthDaySlash, 0, 0, 0, 5, true);
-            string settings = $"<ChartCaptureSetting SaveFolder=\"{this.folder}\" ChartViewportStart=\"1718236800\" ChartViewportEnd=\"1718409600\" DefaultChartViewTime=\"1718323200\">"
-                + Target(this.Chart(0, 50, 40, Color.Black), "EURUSD", "H1") + "</ChartCaptureSetting>";
+            string settings = $"<ChartCaptureSetting SaveFolder=\"{this.folder}\" ChartViewportStart=\"1718236800\" ChartViewportEnd=\"1718409600\" DefaultChartViewTime=\"1718323200\" WaitAfterChartSizeChanged=\"300\">"
+                + Target(this.Chart(0, 1000, 800, Color.Navy), "EURUSD", "H1") + "</ChartCaptureSetting>";
+            Action<Form> countdown = form => { };
 
-            using (var dialogs = new DialogAnswerer(DialogAnswerer.Press(DialogResult.Cancel)))
+            using (var dialogs = new DialogAnswerer(countdown, DialogAnswerer.Press(DialogResult.Cancel)))
             {
                 Assert.False(PP.Capture(settings, 5));
             }
             Assert.Empty(this.Saved("*"));
 
-            using (var dialogs = new DialogAnswerer(DialogAnswerer.Press(DialogResult.OK)))
+            using (var dialogs = new DialogAnswerer(countdown, DialogAnswerer.Press(DialogResult.OK)))
             {
                 Assert.True(PP.Capture(settings, 5));
             }
             Assert.StartsWith("2024/06/14" + Environment.NewLine, File.ReadAllText(this.Saved("*.txt").Single()));
+            // The countdown and the date picker stood at the screen's centre, over the chart.
+            using (Bitmap image = new Bitmap(this.Saved("*.png").Single()))
+            {
+                Assert.All(Enumerable.Range(0, 40).Select(i => image.GetPixel(540 + 5 * i, 400 + 5 * i).ToArgb()), c => Assert.Equal(Color.Navy.ToArgb(), c));
+            }
         }
 
         [Fact]

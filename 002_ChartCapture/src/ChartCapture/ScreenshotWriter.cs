@@ -68,6 +68,12 @@ namespace ChartCapture
                     return false;
                 }
             }
+            // The charts first paint what the closed dialogs uncovered, as RDW_UPDATENOW and the
+            // desktop's own buffers make sure of on Windows. Under X the first pass sends the
+            // dialogs' removal, and the repaint requests come back a moment later.
+            System.Windows.Forms.Application.DoEvents();
+            Sleep(100u);
+            System.Windows.Forms.Application.DoEvents();
             List<Image> images = new List<Image>();
             try
             {

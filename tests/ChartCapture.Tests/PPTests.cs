@@ -86,6 +86,9 @@ namespace ChartCapture.Tests
                 Assert.Equal(Color.Maroon.ToArgb(), image.GetPixel(50, 30).ToArgb());
             }
             Assert.Equal(images[0].Replace("-0.png", ".txt"), this.Saved("*.txt").Single());
+
+            Assert.True(PP.Capture($"<ChartCaptureSetting SaveFolder=\"{{ClipboardH}}\" ShowImageCopiedToClipboardMessage=\"false\" CursorTime=\"1718357400\">{targets}</ChartCaptureSetting>", 5));
+            Assert.True(Clipboard.ContainsImage());
         }
 
         [Fact]

@@ -128,7 +128,8 @@ namespace ChartCapture
                             }
                             else
                             {
-                                CopyToClipboard(images[i], cursorPositionText, capturedText, copySeparately, writeTexts);
+                                // The clipboard keeps the image it is given; a copy outlives the disposal below.
+                                CopyToClipboard(new Bitmap(images[i]), cursorPositionText, capturedText, copySeparately, writeTexts);
                             }
                         }
                         if (captureFilePathBase != null)

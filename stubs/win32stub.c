@@ -11,6 +11,7 @@
 #include <sys/syscall.h>
 #include <X11/Xlib.h>
 #include <X11/Xutil.h>
+#include <X11/Xatom.h>
 
 typedef struct { int left, top, right, bottom; } RECT;
 typedef struct { int x, y; } POINT;
@@ -107,14 +108,29 @@ int MoveWindow(unsigned long hwnd, int x, int y, int width, int height, int repa
     return 1;
 }
 
-/* A window that is transient for another is an owned dialog: Win32's dialog class "#32770". */
+/* Whether the window asks to be kept off the taskbar, as Mono's dialogs do. */
+static int skips_taskbar(unsigned long hwnd)
+{
+    Atom type, skip = XInternAtom(display(), "_NET_WM_STATE_SKIP_TASKBAR", False), *states = NULL;
+    int format, found = 0;
+    unsigned long count = 0, after, i;
+    if (XGetWindowProperty(display(), hwnd, XInternAtom(display(), "_NET_WM_STATE", False), 0, 32, False, XA_ATOM, &type, &format, &count, &after, (unsigned char **)&states) != Success || !states)
+        return 0;
+    for (i = 0; i < count; i++)
+        found |= states[i] == skip;
+    XFree(states);
+    return found;
+}
+
+/* A window that is transient for another (a message box) or kept off the taskbar (Mono's file
+   dialog) is an owned dialog: Win32's dialog class "#32770". */
 int GetClassNameA(unsigned long hwnd, char *name, int size)
 {
     Window owner = 0;
     const char *cls;
     if (!display() || size <= 0)
         return 0;
-    cls = XGetTransientForHint(display(), hwnd, &owner) && owner ? "#32770" : "WindowsForms10.Window";
+    cls = (XGetTransientForHint(display(), hwnd, &owner) && owner) || skips_taskbar(hwnd) ? "#32770" : "WindowsForms10.Window";
     strncpy(name, cls, size - 1);
     name[size - 1] = 0;
     return (int)strlen(name);

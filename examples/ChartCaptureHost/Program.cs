@@ -64,10 +64,16 @@ namespace ChartCaptureHost
         {
             string userTextBase64;
             byte[] bitmapData;
-            int result = PP.EditText("Support zone\r\nwatch 1.0750", "DejaVu Sans", 12, 0xFFFFE0, 0x000080, 0, 200, 200, true, out userTextBase64, out bitmapData);
+            int left, top, backgroundColor, textColor;
+            string fontName;
+            float fontSize;
+            int result = PP.EditText("Support zone\r\nwatch 1.0750", "DejaVu Sans", 12, 0xFFFFE0, 0x000080, 0, 200, 200, true, out userTextBase64, out bitmapData, out left, out top, out fontName, out fontSize, out backgroundColor, out textColor);
             Console.WriteLine("EditText returned " + (DialogResult)result);
             Console.WriteLine("Text: " + Encoding.UTF8.GetString(Convert.FromBase64String(userTextBase64)));
             Console.WriteLine("BMP bytes: " + (bitmapData == null ? 0 : bitmapData.Length));
+            Console.WriteLine("Text box at: " + left + ", " + top);
+            Console.WriteLine("Font: " + fontName + " " + fontSize.ToString(CultureInfo.InvariantCulture));
+            Console.WriteLine("Colours (RGB): back 0x" + backgroundColor.ToString("X6") + ", text 0x" + textColor.ToString("X6"));
             return 0;
         }
 

@@ -197,17 +197,37 @@ namespace ChartCapture.Tests
         public void Rendering_text_hands_back_bmp_bytes_and_empty_text_aborts_without_an_image()
         {
             BmpImageStorage.LastRenderedBitmapData = null;
-            string text;
+            string text, fontName;
             byte[] bitmap;
+            int left, top, backgroundColor, textColor;
+            float fontSize;
 
-            Assert.Equal((int)DialogResult.OK, PP.EditText("Support\r\nzone", "DejaVu Sans", 12, 0xFFFFE0, 0, (int)TextAnchor.LeftUpper, 100, 100, false, out text, out bitmap));
+            Assert.Equal((int)DialogResult.OK, PP.EditText("Support\r\nzone", "DejaVu Sans", 12, 0xFFFFE0, 0, (int)TextAnchor.LeftUpper, 100, 100, false, out text, out bitmap, out left, out top, out fontName, out fontSize, out backgroundColor, out textColor));
             Assert.Equal("Support\r\nzone", Encoding.UTF8.GetString(Convert.FromBase64String(text)));
             Assert.Equal("BM", Encoding.ASCII.GetString(bitmap, 0, 2));
             Assert.Same(bitmap, BmpImageStorage.LastRenderedBitmapData);
 
+            // The user drags the editor, picks another font and colours, and presses OK.
+            Action<Form> edit = form =>
+            {
+                TextBox box = form.Controls.OfType<TextBox>().Single();
+                form.Location = new Point(300, 250);
+                box.Font = new Font("DejaVu Serif", 15);
+                box.ForeColor = Color.FromArgb(0x12, 0x34, 0x56);
+                box.BackColor = Color.FromArgb(0xAB, 0xCD, 0xEF);
+                form.DialogResult = DialogResult.OK;
+            };
+            using (var dialogs = new DialogAnswerer(edit))
+            {
+                Assert.Equal((int)DialogResult.OK, PP.EditText("Note", "DejaVu Sans", 12, 0xFFFFE0, 0, 0, 100, 100, true, out text, out bitmap, out left, out top, out fontName, out fontSize, out backgroundColor, out textColor));
+            }
+            Assert.Equal(new object[] { "DejaVu Serif", 15f, 0xABCDEF, 0x123456 }, new object[] { fontName, fontSize, backgroundColor, textColor });
+            Assert.InRange(left, 300, 310);
+            Assert.InRange(top, 274, 300);
+
             using (var dialogs = new DialogAnswerer(DialogAnswerer.Press(DialogResult.OK)))
             {
-                Assert.Equal((int)DialogResult.Abort, PP.EditText("", "DejaVu Sans", 12, 0xFFFFE0, 0, 0, 100, 100, true, out text, out bitmap));
+                Assert.Equal((int)DialogResult.Abort, PP.EditText("", "DejaVu Sans", 12, 0xFFFFE0, 0, 0, 100, 100, true, out text, out bitmap, out left, out top, out fontName, out fontSize, out backgroundColor, out textColor));
             }
             Assert.Null(bitmap);
             Assert.Equal("", text);

@@ -37,9 +37,12 @@ namespace ChartCapture
         /// <summary>
         /// Shows the text editor at the given screen position (edit), or renders the text without
         /// showing it. Returns the DialogResult as a number; the text comes back as UTF-8 Base64,
-        /// and a rendered image as BMP bytes, which BmpImageStorage also keeps.
+        /// and a rendered image as BMP bytes, which BmpImageStorage also keeps. What the user
+        /// left in the editor comes back too: the text box's screen position, the font and the
+        /// colours as RGB values.
         /// </summary>
-        public static int EditText(string text, string fontName, float fontSize, int backgroundColor, int textColor, int anchor, int left, int top, bool edit, out string userTextBase64, out byte[] bitmapData)
+        public static int EditText(string text, string fontName, float fontSize, int backgroundColor, int textColor, int anchor, int left, int top, bool edit, out string userTextBase64, out byte[] bitmapData,
+            out int textBoxLeft, out int textBoxTop, out string userFontName, out float userFontSize, out int userBackgroundColor, out int userTextColor)
         {
             Point location = new Point(left, top);
             using (MyMultilineText editor = new MyMultilineText(new Font(fontName, fontSize), text, Color.FromArgb(backgroundColor | unchecked((int)0xFF000000)), Color.FromArgb(textColor | unchecked((int)0xFF000000)), (TextAnchor)anchor, Screen.FromPoint(location)))
@@ -47,6 +50,13 @@ namespace ChartCapture
                 editor.Location = location;
                 DialogResult result = edit ? editor.ShowDialog() : editor.Draw();
                 userTextBase64 = editor.UserTextBase64;
+                Point textBoxLocation = editor.TextBoxScreenLocation;
+                textBoxLeft = textBoxLocation.X;
+                textBoxTop = textBoxLocation.Y;
+                userFontName = editor.UserFont.Name;
+                userFontSize = editor.UserFont.Size;
+                userBackgroundColor = editor.TextBoxBackColor & 0xFFFFFF;
+                userTextColor = editor.TextBoxTextColor & 0xFFFFFF;
                 bitmapData = null;
                 if (editor.RenderedImage != null)
                 {

@@ -225,9 +225,7 @@ namespace ChartCapture
                 // top position.
                 if (num5 > num7)
                 {
-                    // This value takes no account of the rectangle's top, so it is only at the
-                    // bottom of the rectangle when top is 0.
-                    num6 = (int)((float)height - sizeF.Height);
+                    num6 = (int)((float)(targetRect->top + height) - sizeF.Height);
                 }
                 else
                 {
@@ -296,28 +294,36 @@ namespace ChartCapture
                         }
                         while (num6 < images.Count);
                     }
-                    
-                    // A null path base means the image goes to the clipboard. Otherwise the
-                    // directory is created first, so Save does not fail on a missing folder.
-                    if (captureFilePathBase != null)
+                    graphics.Dispose();
+                    try
                     {
-                        Directory.CreateDirectory(captureFileDirectory);
-                        image.Save(captureFilePathBase + ".png");
-                        if (writeTexts)
+                        // A null path base means the image goes to the clipboard. Otherwise the
+                        // directory is created first, so Save does not fail on a missing folder.
+                        if (captureFilePathBase != null)
                         {
-                            // Overwrites any existing .txt file that has the same base name.
-                            File.WriteAllText(captureFilePathBase + ".txt", ScreenshotWriter.BuildClipboardText(cursorPositionText, capturedText));
+                            Directory.CreateDirectory(captureFileDirectory);
+                            image.Save(captureFilePathBase + ".png");
+                            if (writeTexts)
+                            {
+                                // Overwrites any existing .txt file that has the same base name.
+                                File.WriteAllText(captureFilePathBase + ".txt", ScreenshotWriter.BuildClipboardText(cursorPositionText, capturedText));
+                            }
                         }
+                        else
+                        {
+                            // The clipboard keeps the image it is given; a copy outlives the disposal below.
+                            ScreenshotWriter.CopyToClipboard(new Bitmap(image), cursorPositionText, capturedText, copySeparately, writeTexts);
+                            if (showMessage)
+                            {
+                                ScreenshotWriter.ShowCopiedMessage();
+                            }
+                        }
+                        return true;
                     }
-                    else
+                    finally
                     {
-                        ScreenshotWriter.CopyToClipboard(image, cursorPositionText, capturedText, copySeparately, writeTexts);
-                        if (showMessage)
-                        {
-                            ScreenshotWriter.ShowCopiedMessage();
-                        }
+                        image.Dispose();
                     }
-                    return true;
                 }
             }
             
@@ -419,29 +425,37 @@ namespace ChartCapture
                         }
                         while (num7 < images.Count);
                     }
-                    if (captureFilePathBase != null)
+                    graphics.Dispose();
+                    try
                     {
-                        Directory.CreateDirectory(captureFileDirectory);
-                        image.Save(captureFilePathBase + ".png");
-                        if (writeTexts)
+                        if (captureFilePathBase != null)
                         {
-                            File.WriteAllText(captureFilePathBase + ".txt", ScreenshotWriter.BuildClipboardText(cursorPositionText, capturedText));
+                            Directory.CreateDirectory(captureFileDirectory);
+                            image.Save(captureFilePathBase + ".png");
+                            if (writeTexts)
+                            {
+                                File.WriteAllText(captureFilePathBase + ".txt", ScreenshotWriter.BuildClipboardText(cursorPositionText, capturedText));
+                            }
                         }
+                        else
+                        {
+                            // The clipboard keeps the image it is given; a copy outlives the disposal below.
+                            ScreenshotWriter.CopyToClipboard(new Bitmap(image), cursorPositionText, capturedText, copySeparately, writeTexts);
+                            if (showMessage)
+                            {
+                                ScreenshotWriter.ShowCopiedMessage();
+                            }
+                        }
+                        return true;
                     }
-                    else
+                    finally
                     {
-                        ScreenshotWriter.CopyToClipboard(image, cursorPositionText, capturedText, copySeparately, writeTexts);
-                        if (showMessage)
-                        {
-                            ScreenshotWriter.ShowCopiedMessage();
-                        }
+                        image.Dispose();
                     }
-                    return true;
                 }
             }
             
-            // This method returns true even when nothing was drawn, unlike the vertical layout.
-            return true;
+            return false;
         }
         /// <summary>
         /// Does nothing unless openFiles is set and a path base exists. A non-negative suffix opens

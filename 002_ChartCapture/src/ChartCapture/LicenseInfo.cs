@@ -1,73 +1,138 @@
 using System;
+using System.IO;
+using System.Reflection;
+using System.Management;
+using System.Windows.Forms;
 using System.Security.Cryptography;
-using System.Text;
-using System.Xml.Linq;
 
 namespace ChartCapture
 {
-    partial class LicenseInfo
-    {
-        /// <summary>
-        /// The key is a Base64 signature of the licence text in the .dat file, made with the
-        /// ECDSA P-384 key or the RSA key. A key that is not Base64 goes to CheckLegacyKey. A good
-        /// signature fills the fields from the License XML; anything else refuses, including a
-        /// platform without ECDSA and a missing or short .dat file.
-        /// </summary>
-        bool CheckLicenseKeyCore(string licenseKey)
-        {
-            byte[] signature;
-            try
-            {
-                signature = Convert.FromBase64String(licenseKey);
-            }
-            catch (FormatException)
-            {
-                return CheckLegacyKey(licenseKey);
-            }
-            try
-            {
-                string license = ReadLicenseFromDataFile();
-                byte[] data = Encoding.UTF8.GetBytes(license);
-                if (!VerifyEcdsa(data, signature) && !VerifyRsa(data, signature))
-                {
-                    return false;
-                }
-                XElement root = XElement.Parse(license);
-                if (root.Name != LicenseElement)
-                {
-                    return false;
-                }
-                XElement licensee = root.Element(LicenseeElement);
-                licenseType = (string)root.Element(TypeElement);
-                dateOfIssue = (string)root.Element(DateOfIssueElement);
-                validUntil = (string)root.Element(ValidUntilElement);
-                licenseeName = (string)licensee?.Element(NameElement);
-                licenseeEmail = (string)licensee?.Element(EMailElement);
-                extraData = (string)root.Element(ExtraDataElement);
-                return true;
-            }
-            catch (Exception)
-            {
-                return false;
-            }
-        }
+	partial class LicenseInfo 
+	{
+		const string EcdsaPublicKeyBase64 =
+@"RUNTMzAAAADVBVdKtHQqQHnrH6qsfOkRlvsgvAr4hbymankKs1HXldddIB3lA1Hkab4FfLyky31OFztEZgtND" +
+@"9F3tLvWJBhR6kBHDQadV9OyliqAYW9WB8TYKBVKDsNG9+gBveCuEGs=";
 
-        static bool VerifyEcdsa(byte[] data, byte[] signature)
-        {
-            using (CngKey key = CngKey.Import(Convert.FromBase64String(EcdsaPublicKeyBase64), CngKeyBlobFormat.EccPublicBlob))
-            using (ECDsaCng ecdsa = new ECDsaCng(key))
-            {
-                return ecdsa.VerifyData(data, signature, HashAlgorithmName.SHA384);
-            }
-        }
+		const string RsaPublicKeyXml =
+@"<RSAKeyValue><Modulus>t1gyL6JiwSnHxCgvH34yq8RtEe7RcFw1yacipCud4kL/pCvjmsuUJ/oPklpKS2OLEnzYsiNZs+kH" +
+@"YgV+8vHqRMMnbRwedcbfgNyzeyLb/UBMtvSpF8B/NLpwCVfsfzH8D7ZTgmO4Tgmr1I0qbHEJdiuIKZzWLnhf9zmttZCnJcmL" +
+@"OqwHfwSkPEAmBWOP8oC3Tj/mGywnmSd1B5uMz2EulUHJdWDzfmu7/08lQyrFT0fRB3GQB+hqqY1HBvbLhbxoE4OSi7m3BOC8" +
+@"v0UPqgix52GNQHu7JLC71TQshLrdyFa437loej6817v7nt1KszxsIGOV9wQ6D4P72ovZcRhrnQ==</Modulus><Exponent>" +
+@"AQAB</Exponent></RSAKeyValue>";
 
-        static bool VerifyRsa(byte[] data, byte[] signature)
-        {
-            using (RSACryptoServiceProvider rsa = new RSACryptoServiceProvider())
-            {
-                rsa.FromXmlString(RsaPublicKeyXml);
-                return rsa.VerifyData(data, signature, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
-            }
-        }
-    }
+		const string LicenseElement = "License";
+		const string TypeElement = "Type";
+		const string DateOfIssueElement = "DateOfIssue";
+		const string ValidUntilElement = "ValidUntil";
+		const string LicenseeElement = "Licensee";
+		const string NameElement = "Name";
+		const string EMailElement = "EMail";
+		const string ExtraDataElement = "ExtraData";
+
+		string licenseType;
+		string dateOfIssue;
+		string validUntil;
+		string licenseeName;
+		string licenseeEmail;
+		string extraData;
+
+		public LicenseInfo()
+		{
+		}
+
+		public string LicenseType
+		{
+			get
+			{
+				return licenseType;
+			}
+		}
+		public string DateOfIssue
+		{
+			get
+			{
+				return dateOfIssue;
+			}
+		}
+		public string ValidUntil
+		{
+			get
+			{
+				return validUntil;
+			}
+		}
+		public string LicenseeName
+		{
+			get
+			{
+				return licenseeName;
+			}
+		}
+		public string LicenseeEmail
+		{
+			get
+			{
+				return licenseeEmail;
+			}
+		}
+		public string ExtraData
+		{
+			get
+			{
+				return extraData;
+			}
+		}
+
+		public bool ValidateLicenseKey(string licenseKey)
+		{
+			// An empty key throws IndexOutOfRangeException, and null throws
+			// NullReferenceException.
+			if (licenseKey[0] == '*')
+			{
+				GC.KeepAlive(this);
+				return false;
+			}
+			else
+			{
+				GC.KeepAlive(this);
+				return CheckLicenseKeyCore(licenseKey);
+			}
+		}
+
+		/// <summary>
+		/// Reads the .dat file beside the assembly with the same base name. The licence text is
+		/// UTF-16 starting at byte 30599, with at most 4096 bytes (2048 characters) read. A file
+		/// shorter than the offset makes GetString throw.
+		/// </summary>
+		string ReadLicenseFromDataFile()
+		{
+			string tm = GetType().Assembly.Location;
+			byte[] bytes = File.ReadAllBytes(
+				Path.Combine(
+				 Path.GetDirectoryName(tm),
+				Path.GetFileNameWithoutExtension(tm) + ".dat"));
+			const int block0 = 30599;
+			int k = bytes.Length - block0;
+			const int itsLength = 4096;
+			int l = Math.Min(itsLength, k);
+			string S = System.Text.Encoding.Unicode.GetString(bytes, block0, l);
+			// Returns empty when no closing tag appears within the window.
+			int endPos = S.IndexOf("</License>");
+			if (endPos < 0)
+			{
+				GC.KeepAlive(this);
+				return string.Empty;
+			}
+			// 10 is the length of "</License>", so the closing tag is kept.
+			string result = S.Substring(0, endPos + 10);
+			GC.KeepAlive(this);
+			return result;
+		}
+
+		bool CheckLegacyKey(string licenseKey)
+		{
+			// Always rejects.
+			return false;
+		}
+	}
 }

@@ -7,17 +7,17 @@ using System.Xml.Linq;
 namespace ChartCapture
 {
     /// <summary>
-    /// The entry points that the MT4 indicator (the host) calls, one a job. Enum values and
-    /// colours arrive as the host's numbers; colours are RGB values, made opaque here.
+    /// The entry points that the MT4 indicator (the host) calls. Enum values and colours arrive
+    /// as the host's numbers; colours are RGB values, made opaque here.
     /// </summary>
     public static class PP
     {
         /// <summary>
         /// Sets how trades and texts are written for charts with the given number of digits.
         /// </summary>
-        public static void ConfigureTradeText(int dateFormat, int sideStyle, int delimiter, int tradeFormat, int digits, bool option)
+        public static void ConfigureTradeText(int dateFormat, int sideStyle, int delimiter, int tradeFormat, int digits, bool writeTexts)
         {
-            TradeFormatter.ForDigits(digits).Configure((DateFormat)dateFormat, (SideStyle)sideStyle, (Delimiter)delimiter, (TradeFormat)tradeFormat, digits, option);
+            TradeFormatter.ForDigits(digits).Configure((DateFormat)dateFormat, (SideStyle)sideStyle, (Delimiter)delimiter, (TradeFormat)tradeFormat, digits, writeTexts);
         }
 
         /// <summary>

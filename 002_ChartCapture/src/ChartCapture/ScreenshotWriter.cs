@@ -107,7 +107,7 @@ namespace ChartCapture
                 }
                 bool showMessage = settings.ShowImageCopiedToClipboardMessage;
                 bool copySeparately = settings.UseClipboardHandle;
-                bool writeTexts = formatter.Option;
+                bool writeTexts = formatter.WriteTexts;
                 bool result;
                 int imageSuffixNumber = -1;
                 switch (settings.SaveMode2)

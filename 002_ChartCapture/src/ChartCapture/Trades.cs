@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.InteropServices;
 using System.Text;
 using System.Xml.Linq;
 
@@ -22,7 +21,7 @@ namespace ChartCapture
         private double exitPrice;
         private string profitInPips;
 
-        private TradeRecord([MarshalAs(UnmanagedType.U1)] bool isBuy, DateTime entryTime, double entryPrice, DateTime exitTime, double exitPrice, string profitInPips)
+        private TradeRecord(bool isBuy, DateTime entryTime, double entryPrice, DateTime exitTime, double exitPrice, string profitInPips)
         {
             this.isBuy = isBuy;
             this.entryTime = entryTime;
@@ -34,7 +33,6 @@ namespace ChartCapture
 
         public bool IsBuy
         {
-            [return: MarshalAs(UnmanagedType.U1)]
             get
             {
                 return isBuy;
@@ -124,9 +122,7 @@ namespace ChartCapture
         /// </summary>
         public virtual int CompareTo(TradeRecord other)
         {
-            int result = entryTime.CompareTo(other.entryTime);
-            GC.KeepAlive(this);
-            return result;
+            return entryTime.CompareTo(other.entryTime);
         }
     }
 
@@ -199,7 +195,7 @@ namespace ChartCapture
         private string delimiter;
         private string priceFormat;
         private string lineFormat;
-        private bool option;
+        private bool writeTexts;
 
         static TradeFormatter()
         {
@@ -261,9 +257,9 @@ namespace ChartCapture
             }
         }
 
-        private void SetSideLabels(SideStyle format)
+        private void SetSideLabels(SideStyle style)
         {
-            switch (format)
+            switch (style)
             {
                 case SideStyle.LongShort:
                     longLabel = "Long";
@@ -328,18 +324,17 @@ namespace ChartCapture
         /// Settings are applied to this shared cached instance, so they take effect for every
         /// holder of the formatter for this digit count.
         /// </summary>
-        public void Configure(DateFormat dateFormat, SideStyle sideStyle, Delimiter delimiter, TradeFormat tradeFormat, int digits, [MarshalAs(UnmanagedType.U1)] bool option)
+        public void Configure(DateFormat dateFormat, SideStyle sideStyle, Delimiter delimiter, TradeFormat tradeFormat, int digits, bool writeTexts)
         {
             SetSideLabels(sideStyle);
             this.dateFormat = GetDatePattern(dateFormat);
             SetDelimiter(delimiter);
             lineFormat = GetLinePattern(tradeFormat);
-            this.option = option;
+            this.writeTexts = writeTexts;
             // Builds a custom numeric pattern with one zero per digit, e.g. digits 3 gives
             // "0.000", so 1.23456 prints as "1.235". A negative digit count throws from the string
             // constructor.
             priceFormat = "0." + new string('0', digits);
-            GC.KeepAlive(this);
         }
 
         /// <summary>
@@ -399,24 +394,20 @@ namespace ChartCapture
                 // read, so changing the delimiter never requires rebuilding the stored pattern.
                 if (delimiter == "\t")
                 {
-                    GC.KeepAlive(this);
                     return lineFormat;
                 }
 
                 // The replacement touches only the pattern's own tabs, because argument values are
                 // inserted later by string.Format.
-                string result = lineFormat.Replace("\t", delimiter);
-                GC.KeepAlive(this);
-                return result;
+                return lineFormat.Replace("\t", delimiter);
             }
         }
 
-        public bool Option
+        public bool WriteTexts
         {
-            [return: MarshalAs(UnmanagedType.U1)]
             get
             {
-                return option;
+                return writeTexts;
             }
         }
     }

@@ -5,7 +5,6 @@ using System.Drawing.Imaging;
 using System.Windows.Forms;
 using System.Text;
 using System.Runtime.ExceptionServices;
-using System.Runtime.InteropServices;
 
 namespace ChartCapture
 {
@@ -47,11 +46,7 @@ namespace ChartCapture
         {
             get
             {
-                TextBox t = textBox1;
-                byte[] data = Encoding.UTF8.GetBytes(t.Text);
-                string result = Convert.ToBase64String(data);
-                GC.KeepAlive(this);
-                return result;
+                return Convert.ToBase64String(Encoding.UTF8.GetBytes(textBox1.Text));
             }
         }
 
@@ -59,9 +54,7 @@ namespace ChartCapture
         {
             get
             {
-                Font result = textBox1.Font;
-                GC.KeepAlive(this);
-                return result;
+                return textBox1.Font;
             }
         }
 
@@ -93,9 +86,7 @@ namespace ChartCapture
         {
             get
             {
-                Size b = textBox1.Size;
-                GC.KeepAlive(this);
-                return b;
+                return textBox1.Size;
             }
 
             // The text box is anchored on all sides, so it is sized by resizing the form by the
@@ -112,7 +103,6 @@ namespace ChartCapture
                 int oldTextBoxHeight = textBox1.Height;
                 int extraHeight = Height - oldTextBoxHeight;
                 Height = value.Height + extraHeight;
-                GC.KeepAlive(this);
             }
         }
 
@@ -133,10 +123,7 @@ namespace ChartCapture
         {
             get
             {
-                Color fg = textBox1.ForeColor;
-                int fgWhite = fg.ToArgb();
-                GC.KeepAlive(this);
-                return fgWhite;
+                return textBox1.ForeColor.ToArgb();
             }
         }
 
@@ -144,10 +131,7 @@ namespace ChartCapture
         {
             get
             {
-                Color o = textBox1.BackColor;
-                int oBlack = o.ToArgb();
-                GC.KeepAlive(this);
-                return oBlack;
+                return textBox1.BackColor.ToArgb();
             }
         }
 
@@ -160,7 +144,7 @@ namespace ChartCapture
             this.buttonTextColor = new System.Windows.Forms.Button();
             this.buttonBackColor = new System.Windows.Forms.Button();
             this.buttonFit = new System.Windows.Forms.Button();
-            this.button1 = new System.Windows.Forms.Button();
+            this.buttonDelete = new System.Windows.Forms.Button();
             this.SuspendLayout();
             // 
             // textBox1
@@ -260,20 +244,20 @@ namespace ChartCapture
             this.buttonFit.UseVisualStyleBackColor = true;
             this.buttonFit.Click += new System.EventHandler(this.buttonFit_Click);
             // 
-            // button1
+            // buttonDelete
             // 
-            this.button1.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.button1.BackColor = System.Drawing.Color.CadetBlue;
-            this.button1.DialogResult = System.Windows.Forms.DialogResult.Abort;
-            this.button1.Font = new System.Drawing.Font("Segoe UI Symbol", 10F);
-            this.button1.ForeColor = System.Drawing.Color.White;
-            this.button1.Location = new System.Drawing.Point(172, 0);
-            this.button1.Margin = new System.Windows.Forms.Padding(0);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(24, 24);
-            this.button1.TabIndex = 6;
-            this.button1.Text = "\uE107";
-            this.button1.UseVisualStyleBackColor = false;
+            this.buttonDelete.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.buttonDelete.BackColor = System.Drawing.Color.CadetBlue;
+            this.buttonDelete.DialogResult = System.Windows.Forms.DialogResult.Abort;
+            this.buttonDelete.Font = new System.Drawing.Font("Segoe UI Symbol", 10F);
+            this.buttonDelete.ForeColor = System.Drawing.Color.White;
+            this.buttonDelete.Location = new System.Drawing.Point(172, 0);
+            this.buttonDelete.Margin = new System.Windows.Forms.Padding(0);
+            this.buttonDelete.Name = "buttonDelete";
+            this.buttonDelete.Size = new System.Drawing.Size(24, 24);
+            this.buttonDelete.TabIndex = 6;
+            this.buttonDelete.Text = "\uE107";
+            this.buttonDelete.UseVisualStyleBackColor = false;
             // 
             // MyMultilineText
             // 
@@ -282,7 +266,7 @@ namespace ChartCapture
             this.BackColor = System.Drawing.Color.Silver;
             this.ClientSize = new System.Drawing.Size(196, 125);
             this.ControlBox = false;
-            this.Controls.Add(this.button1);
+            this.Controls.Add(this.buttonDelete);
             this.Controls.Add(this.buttonCancel);
             this.Controls.Add(this.buttonBackColor);
             this.Controls.Add(this.buttonFit);
@@ -320,9 +304,7 @@ namespace ChartCapture
                 if (this.DialogResult != DialogResult.OK)
                     return;
 
-                TextBox mytext = this.textBox1;
-                string mystring = mytext.Text;
-                if (mystring.Length < 1)
+                if (this.textBox1.Text.Length < 1)
                 {
                     DialogResult =
                         DialogResult.Abort;
@@ -355,25 +337,19 @@ namespace ChartCapture
 
             if (0 < textBoxWidth && 0 < textBoxHeight)
             {
-                TextBox t = textBox1;
-
                 Rectangle targetRect = new Rectangle(
                     0, 0,
-                    t.Width - SystemInformation.VerticalScrollBarWidth, t.Height);
+                    textBox1.Width - SystemInformation.VerticalScrollBarWidth, textBox1.Height);
 
                 // 24bpp has no alpha channel, so the form's 0.9 opacity does not carry into the
                 // image.
-                Bitmap result = new Bitmap(t.Width - SystemInformation.VerticalScrollBarWidth, t.Height, PixelFormat.Format24bppRgb);
+                Bitmap result = new Bitmap(textBox1.Width - SystemInformation.VerticalScrollBarWidth, textBox1.Height, PixelFormat.Format24bppRgb);
                 
-                t.DrawToBitmap(result, targetRect);
-                
-                GC.KeepAlive(this);
+                textBox1.DrawToBitmap(result, targetRect);
                 
                 return result;
             }
 
-            GC.KeepAlive(this);
-            
             return null;
         }
 
@@ -391,11 +367,8 @@ namespace ChartCapture
             this.Top -= 30000;
             this.Show();
             this.Update();
-            Point textBoxScreenLocation;
-            textBoxScreenLocation =
-                this.GetTextBoxScreenLocation();
             this.lastTextBoxScreenLocation =
-                textBoxScreenLocation;
+                this.GetTextBoxScreenLocation();
             
             this.image =
                 DrawImageCore();
@@ -452,13 +425,12 @@ namespace ChartCapture
         {
             if (this.Capture)
             {
-                Point w = PointToScreen(e.Location);
+                Point cursor = PointToScreen(e.Location);
                 // New position = window origin + cursor delta. For example, window (100,100) with
                 // the cursor moving from (150,120) to (170,130) gives (120,110).
-                Left = this.dragWindowOrigin.X + w.X - this.dragOrigin.X;
-                Top = this.dragWindowOrigin.Y + w.Y - this.dragOrigin.Y;
+                Left = this.dragWindowOrigin.X + cursor.X - this.dragOrigin.X;
+                Top = this.dragWindowOrigin.Y + cursor.Y - this.dragOrigin.Y;
             }
-            GC.KeepAlive(this);
         }
 
         void buttonFont_Click(object sender, EventArgs e)
@@ -471,37 +443,30 @@ namespace ChartCapture
                     this.textBox1.Font = f.Font;
                 }
             }
-            GC.KeepAlive(this);
         }
 
         void buttonTextColor_Click(object sender, EventArgs e)
         {
             using (ColorDialog f = new ColorDialog())
             {
-                Color c = textBox1.ForeColor;
-                f.Color = c;
+                f.Color = textBox1.ForeColor;
                 if (f.ShowDialog() == DialogResult.OK)
                 {
-                    Color d = f.Color;
-                    this.textBox1.ForeColor = d;
+                    this.textBox1.ForeColor = f.Color;
                 }
             }
-            GC.KeepAlive(this);
         }
 
         void buttonBackColor_Click(object sender, EventArgs e)
         {
             using (ColorDialog f = new ColorDialog())
             {
-                Color c = textBox1.BackColor;
-                f.Color = c;
+                f.Color = textBox1.BackColor;
                 if (f.ShowDialog() == DialogResult.OK)
                 {
-                    Color d = f.Color;
-                    this.textBox1.BackColor = d;
+                    this.textBox1.BackColor = f.Color;
                 }
             }
-            GC.KeepAlive(this);
         }
 
         void buttonFit_Click(object sender, EventArgs e)
@@ -510,17 +475,13 @@ namespace ChartCapture
             {
                 // 1000 extra pixels of height leave only the current width as a limit, so the text
                 // wraps as it does in the box.
-                Size d = this.textBox1.ClientSize + new Size(0, 1000);
+                Size proposedSize = this.textBox1.ClientSize + new Size(0, 1000);
                 // TextBoxControl matches text box line layout. NoPrefix keeps '&' literal instead
                 // of treating it as a mnemonic.
-                Size preferredSize = TextRenderer.MeasureText(g, this.textBox1.Text, this.textBox1.Font, d,
+                Size preferredSize = TextRenderer.MeasureText(g, this.textBox1.Text, this.textBox1.Font, proposedSize,
                     TextFormatFlags.NoPrefix | TextFormatFlags.TextBoxControl);
-                Size clientSize = new Size(
-                    preferredSize.Width,
-                    preferredSize.Height);
-                TextBoxSize = clientSize;
+                TextBoxSize = preferredSize;
             }
-            GC.KeepAlive(this);
         }
 
         void MyMultilineText_PreviewKeyDown(
@@ -550,7 +511,7 @@ namespace ChartCapture
         }
 
         [HandleProcessCorruptedStateExceptionsAttribute]
-        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        protected override void Dispose(bool disposing)
         {
             if (disposing)
             {
@@ -574,7 +535,6 @@ namespace ChartCapture
             {
                 components.Dispose();
             }
-            GC.KeepAlive(this);
         }
 
         // Designer stuff
@@ -585,7 +545,7 @@ namespace ChartCapture
         Button buttonTextColor;
         Button buttonBackColor;
         Button buttonFit;
-        Button button1;
+        Button buttonDelete;
         Point lastTextBoxScreenLocation;
 
         private System.ComponentModel.Container components;

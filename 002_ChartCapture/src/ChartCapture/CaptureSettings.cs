@@ -44,7 +44,7 @@ namespace ChartCapture
         {
             // Any element with another name yields null rather than an exception, so callers must
             // check the result.
-            if (element.Name != (XName)"MetatraderCaptureSetting")
+            if (element.Name != "MetatraderCaptureSetting")
                 return null;
             var result = new CaptureSettings();
             string folder = XmlAttributeReader.GetStringAttribute(element, "SaveFolder", "{Desktop}");
@@ -65,15 +65,15 @@ namespace ChartCapture
             // For any other value, including the "{Desktop}" default, SaveFolder holds the raw
             // attribute text.
             result.SaveFolder = folder;
-            var bn = XmlAttributeReader.GetStringAttribute(element, "FileNameBase", "RF1Capture-");
+            var fileNameBase = XmlAttributeReader.GetStringAttribute(element, "FileNameBase", "RF1Capture-");
             // The prefix becomes part of a file name, so any character that
             // Path.GetInvalidFileNameChars reports stops the whole read with an exception instead
             // of a partial result.
-            if (bn.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0)
+            if (fileNameBase.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0)
             {
                 throw new ArgumentException("File name has invalid character(s).");
             }
-            result.FileNameBase = bn;
+            result.FileNameBase = fileNameBase;
             result.ChartDescriptionFontName = XmlAttributeReader.GetStringAttribute(element, "ChartDescriptionFontName", "MS Gothic");
             // Numbers are parsed with the invariant culture, so a decimal point is always '.',
             // whatever the machine's locale.
@@ -83,22 +83,18 @@ namespace ChartCapture
             // The attribute is read as a decimal RGB integer and the alpha byte is forced to 0xff,
             // so the colour is always opaque; e.g. "16711680" gives opaque red. The default "0"
             // gives opaque black.
-            var bcl = Color.FromArgb(
+            result.ChartDescriptionColor = Color.FromArgb(
                 int.Parse(
                     XmlAttributeReader.GetStringAttribute(element, "ChartDescriptionColor", "0"),
                     CultureInfo.InvariantCulture
                 ) | (unchecked((int)0xff000000))
             );
-            result.ChartDescriptionColor = bcl;
             // bool.Parse accepts only "true" or "false", ignoring case. Any other text throws.
             result.PrintDescription = bool.Parse(XmlAttributeReader.GetStringAttribute(element, "PrintDescription", "false"));
             // Missing dates fall back to the Unix epoch.
-            var vps = XmlAttributeReader.GetDateAttribute(element, "ChartViewportStart", XmlAttributeReader.UnixEpoch);
-            result.ChartViewportStart = vps;
-            var vpe = XmlAttributeReader.GetDateAttribute(element, "ChartViewportEnd", XmlAttributeReader.UnixEpoch);
-            result.ChartViewportEnd = vpe;
-            var dct = XmlAttributeReader.GetDateAttribute(element, "DefaultChartViewTime", XmlAttributeReader.UnixEpoch);
-            result.DefaultChartViewTime = dct;
+            result.ChartViewportStart = XmlAttributeReader.GetDateAttribute(element, "ChartViewportStart", XmlAttributeReader.UnixEpoch);
+            result.ChartViewportEnd = XmlAttributeReader.GetDateAttribute(element, "ChartViewportEnd", XmlAttributeReader.UnixEpoch);
+            result.DefaultChartViewTime = XmlAttributeReader.GetDateAttribute(element, "DefaultChartViewTime", XmlAttributeReader.UnixEpoch);
             result.OpenImageAfterCapture = bool.Parse(XmlAttributeReader.GetStringAttribute(element, "OpenImageAfterCapture", "false"));
             result.ImageAppPath = XmlAttributeReader.GetStringAttribute(element, "ImageAppPath", "");
             result.TextAppPath = XmlAttributeReader.GetStringAttribute(element, "TextAppPath", "");
@@ -128,10 +124,8 @@ namespace ChartCapture
             // child is handled is up to the parse methods.
             result.ChartObjectSettings = TradeRecord.ParseTrades(element.Element(TradeRecord.TradesName));
             result.IndicatorSettings = TimedText.ParseTexts(element.Element(TimedText.TextsName));
-            var ct = XmlAttributeReader.GetDateAttribute(element, "CursorTime", XmlAttributeReader.UnixEpoch);
-            result.CursorTime = ct;
-            var sy = XmlAttributeReader.GetStringAttribute(element, "Symbol", "");
-            result.Symbol = sy;
+            result.CursorTime = XmlAttributeReader.GetDateAttribute(element, "CursorTime", XmlAttributeReader.UnixEpoch);
+            result.Symbol = XmlAttributeReader.GetStringAttribute(element, "Symbol", "");
             return result;
         }
     }

@@ -70,7 +70,7 @@ namespace ChartCapture
 				for(int j = 0; j < targets.Length; j++)
 				{
 					Target	t = targets[j];
-					result.AppendLine("{ " + "" + t.symbol + ", " + "" + t.timeframeText + ", " + "0x" + t.window.ToString("X8") + ", " + t.backgroundColor.ToString() + ", " + t.chartAreaHeightRatio.ToString("0.000") + "}");
+					result.AppendLine("{ " + t.symbol + ", " + t.timeframeText + ", " + "0x" + t.window.ToString("X8") + ", " + t.backgroundColor.ToString() + ", " + t.chartAreaHeightRatio.ToString("0.000") + "}");
 				}
 				return(result.ToString());
 			}

@@ -11,9 +11,9 @@ namespace ChartCapture
 		/// </summary>
 		public static int CreateDictionary()
 		{
-			int rootsCount = MS_roots.Count;
-			MS_roots.Add(new Dictionary<string, IntPtr>());
-			return rootsCount;
+			int index = dictionaries.Count;
+			dictionaries.Add(new Dictionary<string, IntPtr>());
+			return index;
 		}
 
 		/// <summary>
@@ -21,19 +21,18 @@ namespace ChartCapture
 		/// </summary>
 		public static void ClearDictionary(int index)
 		{
-			Dictionary<string, IntPtr> dictionary;
-			dictionary = getTemporaryObjects(index);
+			Dictionary<string, IntPtr> dictionary = GetDictionary(index);
 			if (dictionary != null)
 				dictionary.Clear();
 		}
 
-		static Dictionary<string, IntPtr> getTemporaryObjects(int index)
+		static Dictionary<string, IntPtr> GetDictionary(int index)
 		{
 			if (index >= 0)
 			{
-				if (index < MS_roots.Count)
+				if (index < dictionaries.Count)
 				{
-					return MS_roots[index];
+					return dictionaries[index];
 				}
 			}
 			return null;
@@ -43,7 +42,7 @@ namespace ChartCapture
 		{
 		}
 
-		static readonly List<Dictionary<string, IntPtr>> MS_roots = 
+		static readonly List<Dictionary<string, IntPtr>> dictionaries = 
 			new List<Dictionary<string, IntPtr>>();
 	}
 }

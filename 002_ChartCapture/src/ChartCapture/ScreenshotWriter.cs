@@ -9,7 +9,6 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
-using ChartCapture;
 
 namespace ChartCapture
 {
@@ -172,7 +171,7 @@ namespace ChartCapture
             SolidBrush solidBrush = null;
             try
             {
-                int num6;
+                int textTop;
                 graphics = System.Drawing.Graphics.FromImage(targetImage);
                 FontStyle fontStyle;
                 if (!bold)
@@ -188,24 +187,23 @@ namespace ChartCapture
                 SizeF sizeF = graphics.MeasureString(textToDraw, font);
                 // Height is measured from the top of the rectangle down to the clamped bottom.
                 // Example: top 100, bottom 700, image height 600 gives height 500.
-                int num = Math.Min(targetRect->bottom, targetImage.Height);
-                int num2 = targetRect->top;
-                int height = num - num2;
+                int bottom = Math.Min(targetRect->bottom, targetImage.Height);
+                int top = targetRect->top;
+                int height = bottom - top;
                 int left = targetRect->left + 10;
-                int num3 = left;
-                int num5 = 0;
-                int num7 = 0;
+                int upperBusyPixels = 0;
+                int lowerBusyPixels = 0;
                 // Scans rows from 16 below the top down to the middle of the rectangle less 8.
                 // With top 100 and height 500 that is rows 116 to 341.
-                for (int i = num2 + 16; i < (height - 16) / 2 + targetRect->top; i++)
+                for (int i = top + 16; i < (height - 16) / 2 + targetRect->top; i++)
                 {
-                    for (int j = left; (float)j < (float)left + sizeF.Width; j++)
+                    for (int j = left; j < left + sizeF.Width; j++)
                     {
                         // Color equality also compares the color's name and kind, so a pixel whose
                         // ARGB matches a named backgroundColor can still count as different.
                         if (targetImage.GetPixel(j, i) != backgroundColor)
                         {
-                            num5++;
+                            upperBusyPixels++;
                         }
                     }
                 }
@@ -213,25 +211,25 @@ namespace ChartCapture
                 // height 500 that is row 357, and it runs to row 599.
                 for (int k = height + (targetRect->top - (height - 16) / 2) - 1; k < targetRect->top + height; k++)
                 {
-                    for (int l = left; (float)l < (float)left + sizeF.Width; l++)
+                    for (int l = left; l < left + sizeF.Width; l++)
                     {
                         if (targetImage.GetPixel(l, k) != backgroundColor)
                         {
-                            num7++;
+                            lowerBusyPixels++;
                         }
                     }
                 }
                 // Places the text where fewer pixels differ from the background. Ties go to the
                 // top position.
-                if (num5 > num7)
+                if (upperBusyPixels > lowerBusyPixels)
                 {
-                    num6 = (int)((float)(targetRect->top + height) - sizeF.Height);
+                    textTop = (int)(targetRect->top + height - sizeF.Height);
                 }
                 else
                 {
-                    num6 = targetRect->top + 15;
+                    textTop = targetRect->top + 15;
                 }
-                graphics.DrawString(textToDraw, font, solidBrush, num3, num6);
+                graphics.DrawString(textToDraw, font, solidBrush, left, textTop);
             }
             finally
             {
@@ -256,43 +254,40 @@ namespace ChartCapture
         /// </summary>
         private static bool CombineImagesVertically(List<Image> images, string captureFileDirectory, string captureFilePathBase, string cursorPositionText, string capturedText, bool showMessage, bool copySeparately, bool writeTexts)
         {
-            int num = 0;
-            int num2 = 0;
-            int num3 = 0;
+            int width = 0;
+            int height = 0;
+            int i = 0;
             if (0 < images.Count)
             {
                 do
                 {
-                    if (num < images[num3].Width)
+                    if (width < images[i].Width)
                     {
-                        num = images[num3].Width;
+                        width = images[i].Width;
                     }
-                    num2 = images[num3].Height + num2;
-                    num3++;
+                    height += images[i].Height;
+                    i++;
                 }
-                while (num3 < images.Count);
-                if (num != 0 && num2 != 0)
+                while (i < images.Count);
+                if (width != 0 && height != 0)
                 {
                     // Narrower images leave the area to their right as transparent pixels in the
                     // new bitmap.
-                    Image image = new Bitmap(num, num2);
+                    Image image = new Bitmap(width, height);
                     Graphics graphics = System.Drawing.Graphics.FromImage(image);
-                    int num4 = 0;
-                    int num5 = 0;
+                    int top = 0;
+                    int index = 0;
                     if (0 < images.Count)
                     {
-                        int num6;
                         do
                         {
-                            Rectangle rectangle = new Rectangle(0, 0, images[num5].Width, images[num5].Height);
-                            Rectangle rectangle2 = new Rectangle(0, num4, images[num5].Width, images[num5].Height);
-                            graphics.DrawImage(images[num5], rectangle2, rectangle, GraphicsUnit.Pixel);
-                            num6 = images[num5].Height + num4;
-                            num4 = num6;
-                            num6 = num5 + 1;
-                            num5 = num6;
+                            Rectangle source = new Rectangle(0, 0, images[index].Width, images[index].Height);
+                            Rectangle destination = new Rectangle(0, top, images[index].Width, images[index].Height);
+                            graphics.DrawImage(images[index], destination, source, GraphicsUnit.Pixel);
+                            top += images[index].Height;
+                            index++;
                         }
-                        while (num6 < images.Count);
+                        while (index < images.Count);
                     }
                     graphics.Dispose();
                     try
@@ -339,91 +334,75 @@ namespace ChartCapture
         {
             // Both the measuring loop and the drawing loop use this column count, so they must
             // agree on where rows break.
-            int num = ((images.Count <= 1) ? 1 : ((images.Count > 4) ? 3 : 2));
-            int num2 = 0;
-            int num3 = 0;
-            int num4 = 0;
-            int num5 = 0;
-            int num6 = 0;
-            int num13;
-            int num19;
+            int columns = ((images.Count <= 1) ? 1 : ((images.Count > 4) ? 3 : 2));
+            int width = 0;
+            int height = 0;
+            int rowWidth = 0;
+            int rowHeight = 0;
+            int i = 0;
             if (0 < images.Count)
             {
-                int num7;
                 do
                 {
-                    num4 = images[num6].Width + num4;
-                    if (num5 < images[num6].Height)
+                    rowWidth += images[i].Width;
+                    if (rowHeight < images[i].Height)
                     {
-                        num5 = images[num6].Height;
+                        rowHeight = images[i].Height;
                     }
                     // Closes a full row. Its width counts toward the canvas width and its tallest
                     // height is added to the total.
-                    if ((num6 + 1) % num == 0)
+                    if ((i + 1) % columns == 0)
                     {
-                        int num8;
-                        if (num4 <= num2)
+                        if (width < rowWidth)
                         {
-                            num8 = num2;
+                            width = rowWidth;
                         }
-                        else
-                        {
-                            num8 = num4;
-                        }
-                        num2 = num8;
-                        num3 = num5 + num3;
-                        num4 = 0;
-                        num5 = 0;
+                        height += rowHeight;
+                        rowWidth = 0;
+                        rowHeight = 0;
                     }
-                    num6++;
+                    i++;
                 }
-                while (num6 < images.Count);
+                while (i < images.Count);
                 // Adds a last row that did not fill every column. It is skipped when the row's
                 // width or height is zero.
-                if (num4 != 0 && num5 != 0)
+                if (rowWidth != 0 && rowHeight != 0)
                 {
-                    int num9;
-                    if (num4 <= num2)
+                    if (width < rowWidth)
                     {
-                        num9 = num2;
+                        width = rowWidth;
                     }
-                    else
-                    {
-                        num9 = num4;
-                    }
-                    num2 = num9;
-                    num3 = num5 + num3;
+                    height += rowHeight;
                 }
-                if (num2 != 0 && num3 != 0)
+                if (width != 0 && height != 0)
                 {
-                    Image image = new Bitmap(num2, num3);
+                    Image image = new Bitmap(width, height);
                     Graphics graphics = System.Drawing.Graphics.FromImage(image);
-                    int num10 = 0;
-                    int num11 = 0;
-                    num19 = 0;
-                    num13 = 0;
+                    int left = 0;
+                    int tallest = 0;
+                    int top = 0;
+                    int index = 0;
                     if (0 < images.Count)
                     {
                         do
                         {
-                            Rectangle rectangle = new Rectangle(0, 0, images[num13].Width, images[num13].Height);
-                            Rectangle rectangle2 = new Rectangle(num10, num19, images[num13].Width, images[num13].Height);
-                            graphics.DrawImage(images[num13], rectangle2, rectangle, GraphicsUnit.Pixel);
-                            if (num11 < images[num13].Height)
+                            Rectangle source = new Rectangle(0, 0, images[index].Width, images[index].Height);
+                            Rectangle destination = new Rectangle(left, top, images[index].Width, images[index].Height);
+                            graphics.DrawImage(images[index], destination, source, GraphicsUnit.Pixel);
+                            if (tallest < images[index].Height)
                             {
-                                num11 = images[num13].Height;
+                                tallest = images[index].Height;
                             }
-                            num10 = images[num13].Width + num10;
-                            if ((num13 + 1) % num == 0)
+                            left += images[index].Width;
+                            if ((index + 1) % columns == 0)
                             {
-                                num10 = 0;
-                                num19 = num11 + num19;
-                                num11 = 0;
+                                left = 0;
+                                top += tallest;
+                                tallest = 0;
                             }
-                            num7 = num13 + 1;
-                            num13 = num7;
+                            index++;
                         }
-                        while (num7 < images.Count);
+                        while (index < images.Count);
                     }
                     graphics.Dispose();
                     try

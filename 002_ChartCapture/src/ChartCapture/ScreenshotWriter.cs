@@ -444,46 +444,43 @@ namespace ChartCapture
         {
             if (openFiles && !(captureFilePathBase == null))
             {
-                Process process = null;
-                Process process2 = null;
+                Process imageProcess = null;
+                Process textProcess = null;
                 try
                 {
                     try
                     {
-                        string text;
+                        string suffix;
                         if (imageSuffixNumber < 0)
                         {
-                            text = "";
+                            suffix = "";
                         }
                         else
                         {
-                            int i = imageSuffixNumber;
-                            text ="-" + i.ToString(CultureInfo.InvariantCulture);
+                            suffix = "-" + imageSuffixNumber.ToString(CultureInfo.InvariantCulture);
                         }
-                        string text2 = captureFilePathBase + text + ".png";
+                        string imagePath = captureFilePathBase + suffix + ".png";
                         // With no viewer set, the path is opened through its shell file
                         // association.
                         if (string.IsNullOrEmpty(imageViewerPath))
                         {
-                            process = Process.Start(text2);
+                            imageProcess = Process.Start(imagePath);
                         }
                         else
                         {
                             // Wraps the path in quotes so that spaces in it stay one argument.
-                            string arg = "\"";
-                            process = Process.Start(imageViewerPath, arg + text2 + arg);
+                            imageProcess = Process.Start(imageViewerPath, "\"" + imagePath + "\"");
                         }
-                        string text3 = captureFilePathBase + ".txt";
-                        if (File.Exists(text3))
+                        string textPath = captureFilePathBase + ".txt";
+                        if (File.Exists(textPath))
                         {
                             if (string.IsNullOrEmpty(textViewerPath))
                             {
-                                process2 = Process.Start(text3);
+                                textProcess = Process.Start(textPath);
                             }
                             else
                             {
-                                string arg = "\"";
-                                process2 = Process.Start(textViewerPath, arg + text3 + arg);
+                                textProcess = Process.Start(textViewerPath, "\"" + textPath + "\"");
                             }
                         }
                     }
@@ -496,13 +493,13 @@ namespace ChartCapture
                 }
                 finally
                 {
-                    if (process != null)
+                    if (imageProcess != null)
                     {
-                        process.Dispose();
+                        imageProcess.Dispose();
                     }
-                    if (process2 != null)
+                    if (textProcess != null)
                     {
-                        process2.Dispose();
+                        textProcess.Dispose();
                     }
                 }
             }
@@ -516,35 +513,31 @@ namespace ChartCapture
         private static string SelectDate(DateTime rangeStart, DateTime rangeEnd, DateTime defaultSelection, string dateFormat, out bool cancelled)
         {
             cancelled = false;
-            DateTime dateTime = rangeEnd.Date;
-            if (rangeStart.Date > dateTime)
+            if (rangeStart.Date > rangeEnd.Date)
             {
                 cancelled = true;
                 throw new ArgumentException();
             }
-            DateTime date = rangeEnd.Date;
-            if (rangeStart.Date == date)
+            if (rangeStart.Date == rangeEnd.Date)
             {
                 return rangeStart.ToString(dateFormat);
             }
             List<string> list = new List<string>();
-            DateTime dateTime2;
-            for (DateTime date2 = rangeStart.Date; date2 <= rangeEnd.Date; date2 = dateTime2)
+            for (DateTime date = rangeStart.Date; date <= rangeEnd.Date; date = date.AddDays(1.0))
             {
-                list.Add(date2.ToString(dateFormat));
-                dateTime2 = date2.AddDays(1.0);
+                list.Add(date.ToString(dateFormat));
             }
             MyDatePicker myDatePicker = null;
             try
             {
                 // The default is matched by its formatted string, so it must use the same
                 // dateFormat as the list entries.
-                int num = list.LastIndexOf(defaultSelection.ToString(dateFormat));
-                if (num == -1)
+                int selectedIndex = list.LastIndexOf(defaultSelection.ToString(dateFormat));
+                if (selectedIndex == -1)
                 {
-                    num = list.Count - 1;
+                    selectedIndex = list.Count - 1;
                 }
-                myDatePicker = new MyDatePicker(list.ToArray(), num);
+                myDatePicker = new MyDatePicker(list.ToArray(), selectedIndex);
                 if (myDatePicker.ShowDialog() != DialogResult.OK)
                 {
                     cancelled = true;
@@ -665,29 +658,29 @@ namespace ChartCapture
                             System.Windows.Forms.Clipboard.SetDataObject(dataObject, true, 10, 100);
                             Sleep(250u);
                         }
-                        DataObject dataObject2 = new DataObject();
-                        dataObject2.SetImage(image);
-                        System.Windows.Forms.Clipboard.SetDataObject(dataObject2, true, 10, 100);
+                        DataObject imageObject = new DataObject();
+                        imageObject.SetImage(image);
+                        System.Windows.Forms.Clipboard.SetDataObject(imageObject, true, 10, 100);
                     }
                     else
                     {
-                        DataObject dataObject3 = new DataObject();
-                        dataObject3.SetImage(image);
+                        DataObject dataObject = new DataObject();
+                        dataObject.SetImage(image);
                         if (writeTexts)
                         {
-                            string text2;
+                            string cursorText;
                             if (string.IsNullOrEmpty(cursorPositionText))
                             {
-                                text2 = string.Empty;
+                                cursorText = string.Empty;
                             }
                             else
                             {
-                                text2 = "CURSOR = " + cursorPositionText + Environment.NewLine + Environment.NewLine;
+                                cursorText = "CURSOR = " + cursorPositionText + Environment.NewLine + Environment.NewLine;
                             }
-                            dataObject3.SetText(text2 + text);
+                            dataObject.SetText(cursorText + text);
                         }
                         // Retries are 0 here because the outer loop already does the retrying.
-                        System.Windows.Forms.Clipboard.SetDataObject(dataObject3, true, 0, 0);
+                        System.Windows.Forms.Clipboard.SetDataObject(dataObject, true, 0, 0);
                     }
                     break;
                 }
@@ -754,19 +747,18 @@ namespace ChartCapture
                 {
                     source = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory) + source.Substring(9);
                 }
-                Tuple<string, string>[] array = new Tuple<string, string>[]
+                Tuple<string, string>[] placeholders = new Tuple<string, string>[]
                 {
                     Tuple.Create<string, string>("{Symbol}", symbolName),
                     Tuple.Create<string, string>("{Timeframe}", timeframeName)
                 };
-                for (int i = 0; i < array.Length; i++)
+                for (int i = 0; i < placeholders.Length; i++)
                 {
-                    int num = source.IndexOf(array[i].Item1, StringComparison.OrdinalIgnoreCase);
-                    if (num >= 0)
+                    int start = source.IndexOf(placeholders[i].Item1, StringComparison.OrdinalIgnoreCase);
+                    if (start >= 0)
                     {
-                        int num2 = num + array[i].Item1.Length;
-                        Tuple<string, string> tuple = array[i];
-                        source = source.Substring(0, num) + tuple.Item2 + source.Substring(num2);
+                        int end = start + placeholders[i].Item1.Length;
+                        source = source.Substring(0, start) + placeholders[i].Item2 + source.Substring(end);
                     }
                 }
                 result = source;

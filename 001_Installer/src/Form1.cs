@@ -284,8 +284,8 @@ namespace Installer
             {
                 if(dialog.ShowDialog() == DialogResult.OK)
                 {
-                    var mt4Directory = dialog.FileName;
-                    var mt4 = MT4Finder.RunForPortable(this.indicatorFileName, Path.GetDirectoryName(mt4Directory));
+                    var terminalPath = dialog.FileName;
+                    var mt4 = MT4Finder.RunForPortable(this.indicatorFileName, Path.GetDirectoryName(terminalPath));
                     if(mt4 == null)
                     {
                         MessageBox.Show(this, Program.Resources.NotValidMT4Installation, Program.Resources.AppTitle, MessageBoxButtons.OK, MessageBoxIcon.Warning);

@@ -11,7 +11,7 @@ using Xunit;
 namespace ChartCapture.Tests
 {
     /// <summary>
-    /// The jobs as the host runs them: PP called on stand-in chart windows.
+    /// PP called as the host calls it, on stand-in chart windows.
     /// </summary>
     public sealed class PPTests : IDisposable
     {

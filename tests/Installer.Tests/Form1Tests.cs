@@ -12,7 +12,7 @@ using Xunit;
 namespace Installer.Tests
 {
     /// <summary>
-    /// The installer's jobs, on stand-in MT4s, through Form1 as Program starts it.
+    /// The installer's pages and buttons, on stand-in MT4s, through Form1 as Program starts it.
     /// </summary>
     public sealed class Form1Tests : IDisposable
     {

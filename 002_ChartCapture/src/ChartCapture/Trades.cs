@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text;
 using System.Xml.Linq;
 
@@ -107,8 +106,7 @@ namespace ChartCapture
             List<TradeRecord> list = new List<TradeRecord>();
             if (parent != null)
             {
-                XElement[] array = parent.Elements().ToArray();
-                foreach (XElement element in array)
+                foreach (XElement element in parent.Elements())
                 {
                     list.Add(ParseTrade(element));
                 }
@@ -176,8 +174,7 @@ namespace ChartCapture
             List<TimedText> list = new List<TimedText>();
             if (parent != null)
             {
-                XElement[] array = parent.Elements().ToArray();
-                foreach (XElement element in array)
+                foreach (XElement element in parent.Elements())
                 {
                     list.Add(ParseText(element));
                 }
